@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class CrashDetector : MonoBehaviour
+{
+    private Communicator stats;
+    public bool crashdEtect;
+    void Start()
+    {
+        stats = Communicator.GetInstance();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    void OnCollisionEnter(Collision other)
+    {
+        if (other.collider.tag == "Crasher")
+        {
+            crashdEtect = true;
+            stats.crashCount++;
+            // Uses ==, so game state 5 is set only on the third crash; later crashes just keep
+            // counting.
+            if (stats.crashCount == 3)
+            {
+                stats.isCrashed = true;
+                stats.gameState = 5;
+            }
+        }
+    }
+}
