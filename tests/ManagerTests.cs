@@ -1,0 +1,46 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// What the three managers share: pause and the level buttons.
+/// </summary>
+public class ManagerTests : Play
+{
+    [Theory]
+    [InlineData(2)]
+    [InlineData(3)]
+    [InlineData(4)]
+    public void Pause_stops_time_under_the_menu_until_resume(int level)
+    {
+        Load(level, "wait 0.5", "click Pause", "wait 0.1");
+        Assert.Equal(1, Printed("ad request: ShowAdmobInterstitial"));
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(Shown("pauseMenu"));
+        float paused = Time.timeSinceLevelLoad;
+        Run("wait 1");
+        Assert.Equal(paused, Time.timeSinceLevelLoad);
+
+        Run("click Resume", "wait 1");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Shown("pauseMenu"));
+        Assert.True(Time.timeSinceLevelLoad > paused);
+    }
+
+    [Theory]
+    [InlineData(2, "RestartPressed", 2)]
+    [InlineData(2, "NextLevelPressed", 3)]
+    [InlineData(2, "MainMenuPressed", 1)]
+    [InlineData(3, "Restart", 3)]
+    [InlineData(3, "MainMenu", 1)]
+    [InlineData(4, "RestartPressed", 4)]
+    [InlineData(4, "NextLevelPressed", 5)]
+    public void Level_buttons_load_their_level_with_fresh_state(int level, string button, int loaded)
+    {
+        Load(level, "wait 0.5", "set Communicator.gameState 5");
+        var old = Stats;
+        Assert.Contains("level " + loaded, Run("click " + button, "wait 0.02"));
+        Assert.Equal(loaded, Application.loadedLevel);
+        Assert.NotSame(old, Stats);
+        Assert.Equal(0, Stats.gameState);
+    }
+}
