@@ -147,9 +147,8 @@ public class DeathScript : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		// The check is >= 0, so a hit at 0 still subtracts and health can go to -2. At -2 no bar
-		// matches and the death branch never fires.
-		if (other.transform.tag == "enemy" && currentHealth >= 0) 
+		// Only a hit above 0 subtracts, so health never goes below 0.
+		if (other.transform.tag == "enemy" && currentHealth > 0) 
 		{
 			currentHealth = currentHealth - 2;
 			bloodScr.SetActive (true);

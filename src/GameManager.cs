@@ -294,8 +294,8 @@ public class GameManager : MonoBehaviour
 	{
 
 		// Shows time left as minutes : seconds. For example, 150 s left shows "2 : 30". The
-		// seconds are rounded, so 59.6 shows 60.
-		timeElapsed.text = "Time : "+ Mathf.FloorToInt((timeLimit + startTime - Time.timeSinceLevelLoad)/60).ToString()+ " : " + Mathf.Round(((timeLimit + startTime - Time.timeSinceLevelLoad)%60)).ToString();
+		// seconds are whole, so 59.6 shows 59.
+		timeElapsed.text = "Time : "+ Mathf.FloorToInt((timeLimit + startTime - Time.timeSinceLevelLoad)/60).ToString()+ " : " + Mathf.FloorToInt(((timeLimit + startTime - Time.timeSinceLevelLoad)%60)).ToString();
 
 	}
 	 
@@ -303,14 +303,13 @@ public class GameManager : MonoBehaviour
 	{
 		missionEndTime.text = timeElapsed.text;
 		missionEndTime.gameObject.SetActive(true);
-	// Stars are based on time left. Three stars at 210 or more, two below 120, one below 60. From
-	// 120 to 209 the shown stars are not changed.
+	// Stars are based on time left. Three stars at 210 or more, two below 210, one below 60.
 	if (missiontime >= 210) {
 			missionStars3.gameObject.SetActive (true);
 			missionStars2.gameObject.SetActive (false);
 			missionStars1.gameObject.SetActive (false);
 			missionStars0.gameObject.SetActive (false);
-		} else if (missiontime < 120) {
+		} else if (missiontime < 210) {
 			missionStars3.gameObject.SetActive (false);
 			missionStars2.gameObject.SetActive (true);
 			missionStars1.gameObject.SetActive (false);

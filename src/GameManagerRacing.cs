@@ -107,9 +107,9 @@ public class GameManagerRacing : MonoBehaviour
 		if (stats.gameState == 3)
 		{
 
-			// Minutes and seconds come from time since StartRace, so 125.4 s gives "2 : 5". The
-			// last part reads the fraction of time since load.
-			timeTaken.text = "Time : " + Mathf.FloorToInt((Time.timeSinceLevelLoad - stats.startTime) / 60) + " : " + Mathf.FloorToInt((Time.timeSinceLevelLoad - stats.startTime) % 60) + " : " + Mathf.FloorToInt((Time.timeSinceLevelLoad % 1) * 100);
+			// Minutes, seconds and hundredths come from time since StartRace, so 125.5 s gives
+			// "2 : 5 : 50".
+			timeTaken.text = "Time : " + Mathf.FloorToInt((Time.timeSinceLevelLoad - stats.startTime) / 60) + " : " + Mathf.FloorToInt((Time.timeSinceLevelLoad - stats.startTime) % 60) + " : " + Mathf.FloorToInt(((Time.timeSinceLevelLoad - stats.startTime) % 1) * 100);
 
 			laps.gameObject.SetActive(false);
 

@@ -288,10 +288,10 @@ public class GameManager_CarParking : MonoBehaviour
     public void CalculateAndPrintTime()
     {
         // Counts down from timeLimit, independent of missiontime. With timeLimit 180 and startTime
-        // 0, 65.3 s after load leaves 114.7 s, shown as "1 : 55".
+        // 0, 65.3 s after load leaves 114.7 s, shown as "1 : 54".
         timeElapsed.text = "Time : " + Mathf.FloorToInt((timeLimit + startTime - Time.timeSinceLevelLoad) / 60) + " : " + Mathf
 
-            .Round((timeLimit + startTime - Time.timeSinceLevelLoad) % 60);
+            .FloorToInt((timeLimit + startTime - Time.timeSinceLevelLoad) % 60);
     }
 
     public void GameEndGuiActive()

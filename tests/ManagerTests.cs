@@ -27,6 +27,32 @@ public class ManagerTests : Play
     }
 
     [Theory]
+    [InlineData(2, "GameManager", 250, "missionStars3")]
+    [InlineData(2, "GameManager", 150, "missionStars2")]
+    [InlineData(2, "GameManager", 30, "missionStars1")]
+    [InlineData(4, "GameManager_CarParking", 150, "missionStars3")]
+    [InlineData(4, "GameManager_CarParking", 90, "missionStars2")]
+    [InlineData(4, "GameManager_CarParking", 30, "missionStars1")]
+    public void Stars_go_by_the_time_left(int level, string manager, int timeLeft, string stars)
+    {
+        Load(level, "wait 0.1", "set " + manager + ".missiontime " + timeLeft);
+        Run(level == 2 ? "set Communicator.missioncomplete true" : "set GameManager_CarParking.CheckPointInGame 2", "wait 0.1");
+        for (int i = 0; i <= 3; i++)
+        {
+            Assert.Equal(stars == "missionStars" + i, Shown("missionStars" + i));
+        }
+    }
+
+    [Theory]
+    [InlineData(2, "GameManager")]
+    [InlineData(4, "GameManager_CarParking")]
+    public void Clock_shows_whole_seconds_below_sixty(int level, string manager)
+    {
+        Load(level, "set " + manager + ".timeLimit 120", "wait 0.4");
+        Assert.Equal("Time : 1 : 59", Text("timeElapsed"));
+    }
+
+    [Theory]
     [InlineData(2, "RestartPressed", 2)]
     [InlineData(2, "NextLevelPressed", 3)]
     [InlineData(2, "MainMenuPressed", 1)]

@@ -128,6 +128,15 @@ public class MissionTests : Play
     }
 
     [Fact]
+    public void No_touch_takes_health_below_zero()
+    {
+        Load(2, "wait 0.1", "touch Player Enemy1", "touch Player Enemy1", "touch Player Enemy1", "touch Player Enemy1", "wait 0.1");
+        Run("touch Player Enemy1", "touch Player Enemy1", "wait 2.2");
+        Assert.Equal(0, Script<DeathScript>("Player").currentHealth);
+        Assert.True(Shown("MissionFailedText"));
+    }
+
+    [Fact]
     public void Enemy_walks_to_the_player_in_range_and_attacks_close()
     {
         Load(2, "move Player 10 0 0", "wait 0.1");

@@ -70,7 +70,8 @@ public class RaceTests : Play
         Assert.False(Shown("laps"));
         Assert.False(Script<RCC_CarControllerV3>("PlayerCar").canControl);
         Assert.Equal(0, Time.timeScale);
-        Assert.StartsWith("Time : 0 : 1 : ", Text("timeTaken"));
+        float race = Time.timeSinceLevelLoad - Stats.startTime;
+        Assert.Equal("Time : 0 : 1 : " + Mathf.FloorToInt(race % 1 * 100), Text("timeTaken"));
     }
 
     [Fact]

@@ -124,8 +124,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static int FloorToInt(float f) => (int)Math.Floor(f);
-
-        public static float Round(float f) => (float)Math.Round(f);
     }
 
     public static class Time
