@@ -78,9 +78,11 @@ public static class Example
 
     static GameObject Named(string name) => Engine.scene.FirstOrDefault(g => g.name == name) ?? throw new ArgumentException("no object " + name);
 
+    static Collider Body(GameObject g) => g.GetComponent<Collider>() ?? throw new ArgumentException(g.name + " has no collider");
+
     static void Touch(GameObject a, GameObject b, bool enter)
     {
-        Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
+        Collider ca = Body(a), cb = Body(b);
         if (!enter || ca.isTrigger || cb.isTrigger)
         {
             string message = enter ? "OnTriggerEnter" : "OnTriggerExit";
