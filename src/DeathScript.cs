@@ -44,7 +44,7 @@ public class DeathScript : MonoBehaviour
 	{
 
 		// Game states 1, 4 and 5 and a completed mission hide every bar. The per-health checks
-		// below can switch one back on in the same frame while the blood screen still exists.
+		// below run only outside those states, so they don't switch one back on.
 		if (stats.missioncomplete || stats.gameState == 4 ||
 			stats.gameState == 5 || stats.gameState == 1) 
 		{
@@ -60,7 +60,8 @@ public class DeathScript : MonoBehaviour
 		{
 			texturetime += Time.deltaTime;
 		}
-		if (bloodScr != null) 
+		if (bloodScr != null && !(stats.missioncomplete || stats.gameState == 4 ||
+			stats.gameState == 5 || stats.gameState == 1)) 
 		{
 			// The blood overlay from a hit stays up for 1.5 seconds of accumulated frame time,
 			// then resets.

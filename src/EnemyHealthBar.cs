@@ -40,17 +40,17 @@ public class EnemyHealthBar : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	{
-		// These effects fire every frame past 20 hits. The x latch makes sure totalEnemy goes down
-		// only once.
+		// These effects fire every frame past 20 hits. The x latch makes sure the destroy sound
+		// plays and totalEnemy goes down only once.
 		if (stats.totalEnemy > 0 && PlayerHit >= 20)
 		{
 			DestroyExplosion.SetActive (true);
-			AudioSource.PlayClipAtPoint (DestroyVoice, this.transform.position);
 			FireExplosion.SetActive (true);
 			Destroy (targetMark);
 			guns.SetActive (false);
 
 			if (x == 1) {
+				AudioSource.PlayClipAtPoint (DestroyVoice, this.transform.position);
 				x = 2;
 				stats.totalEnemy--;
 			}

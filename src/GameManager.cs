@@ -102,6 +102,7 @@ public class GameManager : MonoBehaviour
 
 
 		missionFail = false;
+		EnemySpawner.EnemyKilled = 0;
 
 		// a is the saved base score. Each kill adds 20 on top of it in texttopoint.
 		a = PlayerPrefs.GetInt ("Ranks",Score);
@@ -220,6 +221,7 @@ public class GameManager : MonoBehaviour
 		} 
 			else if (stats.gameState == 5)
 		{
+			Time.timeScale = 0;
 			PauseButton.SetActive(false);
 			secondaryCanvas.SetActive(true);
 			MissionFailedText.SetActive(true);
@@ -376,8 +378,11 @@ public class GameManager : MonoBehaviour
     
     public void Pause()
     {
-		// Pausing always requests an interstitial. This fails if no ads object was found.
-		admobObject.SendMessage("ShowAdmobInterstitial");
+		// Pausing requests an interstitial when an ads object was found.
+		if (admobObject != null) 
+		{
+			admobObject.SendMessage("ShowAdmobInterstitial");
+		}
 		stats.gameState = 1;
 		pauseMenu.SetActive(true);
 		PauseButton.SetActive(false);

@@ -216,7 +216,10 @@ public class GameManagerRacing : MonoBehaviour
 
 	public void Pause()
 	{
-		admobObject.SendMessage("ShowAdmobInterstitial");
+		if (admobObject != null)
+		{
+			admobObject.SendMessage("ShowAdmobInterstitial");
+		}
 		Time.timeScale = 0f;
 		pauseMenu.SetActive(true);
 	}

@@ -12,8 +12,8 @@ public class GameManager_CarParking : MonoBehaviour
     private Communicator stats;
     public GameObject[] cars;
     /// <summary>
-    /// These are static, so they outlive a scene load. Success clears both so a reload does not
-    /// start parked.
+    /// These are static, so they outlive a scene load. Start and success clear both so a reload
+    /// does not start half or fully parked.
     /// </summary>
     public static bool isfrontTriggerCar = false;
     public static bool isRearTriggerCar;
@@ -93,6 +93,8 @@ public class GameManager_CarParking : MonoBehaviour
 
         CacheAllAds();
         CheckPointInGame = 0;
+        isfrontTriggerCar = false;
+        isRearTriggerCar = false;
         // Clears end states left in stats. timeScale is restored because every ending sets it to
         // 0.
         stats.gameState = 0;
@@ -360,7 +362,10 @@ public class GameManager_CarParking : MonoBehaviour
 
     public void Pause()
     {
-        admobObject.SendMessage("ShowAdmobInterstitial");
+        if (admobObject != null)
+        {
+            admobObject.SendMessage("ShowAdmobInterstitial");
+        }
         Time.timeScale = 0f;
         pauseMenu.SetActive(true);
     }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,7 @@ public class ManagerTests : Play
         Assert.Equal(1, Printed("ad request: ShowAdmobInterstitial"));
         Assert.Equal(0, Time.timeScale);
         Assert.True(Shown("pauseMenu"));
+        Assert.DoesNotContain(Engine.scene, g => g.name == "pwrBar1" && g.activeSelf);
         float paused = Time.timeSinceLevelLoad;
         Run("wait 1");
         Assert.Equal(paused, Time.timeSinceLevelLoad);
@@ -24,6 +26,20 @@ public class ManagerTests : Play
         Assert.Equal(1, Time.timeScale);
         Assert.False(Shown("pauseMenu"));
         Assert.True(Time.timeSinceLevelLoad > paused);
+        Assert.Equal(level == 2, Engine.scene.Any(g => g.name == "pwrBar1" && g.activeSelf));
+    }
+
+    [Theory]
+    [InlineData(2)]
+    [InlineData(3)]
+    [InlineData(4)]
+    public void Pause_opens_the_menu_without_an_ads_object(int level)
+    {
+        Load(level);
+        Obj("Ads").SetActive(false);
+        Run("wait 0.5", "click Pause", "wait 0.1");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(Shown("pauseMenu"));
     }
 
     [Theory]

@@ -42,7 +42,7 @@ public class MissionTests : Play
     {
         Load(2);
         PlayerPrefs.SetInt("Ranks", 100);
-        Run("set EnemySpawner.EnemyKilled 2", "wait 61.7");
+        Run("wait 0.1", "set EnemySpawner.EnemyKilled 2", "wait 61.6");
         Assert.Equal("Time : 3 : 58", Text("timeElapsed"));
         Assert.Equal("2", Text("killedEnemy_stats"));
         Assert.Equal("3", Text("totalEnemy"));
@@ -68,6 +68,10 @@ public class MissionTests : Play
         var rotation = Obj("Arrow").transform.rotation;
         Assert.Equal(0.7071f, rotation.y, 0.001f);
         Assert.Equal(0.7071f, rotation.w, 0.001f);
+
+        Run("click RestartPressed", "wait 0.1");
+        Assert.False(Shown("SafeHouse"));
+        Assert.Equal("0", Text("killedEnemy_stats"));
     }
 
     [Fact]
@@ -75,7 +79,7 @@ public class MissionTests : Play
     {
         Load(2);
         PlayerPrefs.SetInt("Ranks", 100);
-        Run("set EnemySpawner.EnemyKilled 3", "wait 1", "set Communicator.missioncomplete true", "wait 1");
+        Run("wait 0.1", "set EnemySpawner.EnemyKilled 3", "wait 0.9", "set Communicator.missioncomplete true", "wait 1");
         Assert.Equal(4, Stats.gameState);
         Assert.Equal(0, Time.timeScale);
         Assert.True(Shown("missionCompletedText"));

@@ -47,6 +47,10 @@ public class ParkingTests : Play
         Run("set Communicator.carVelocity 2", "touch FrontCarCollider FrontCollider", "touch FrontCarCollider RearCollider", "wait 0.1");
         Assert.True(GameManager_CarParking.isfrontTriggerCar);
         Assert.False(Shown("missionCompletedText"));
+
+        Run("set GameManager_CarParking.missiontime 0.1", "wait 0.5", "click RestartPressed", "wait 0.1");
+        Run("set Communicator.carVelocity 2", "touch RearCarCollider RearCollider", "wait 0.1");
+        Assert.False(Shown("missionCompletedText"));
     }
 
     [Fact]

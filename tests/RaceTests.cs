@@ -116,7 +116,7 @@ public class RaceTests : Play
         Assert.True(Shown("FireExplosion"));
         Assert.False(Shown("guns"));
         Assert.False(Shown("greenBar"));
-        Assert.True(Printed("sound DestroyVoice") > 0);
+        Assert.Equal(1, Printed("sound DestroyVoice"));
         Assert.DoesNotContain(Engine.scene, g => g.name == "targetMark");
         Assert.False(Script<RCC_CarControllerV3>("EnemyCar").canControl);
         Assert.Equal(1, Stats.totalEnemy);
