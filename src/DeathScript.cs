@@ -45,8 +45,9 @@ public class DeathScript : MonoBehaviour
 
 		// Game states 1, 4 and 5 and a completed mission hide every bar. The per-health checks
 		// below run only outside those states, so they don't switch one back on.
-		if (stats.missioncomplete || stats.gameState == 4 ||
-			stats.gameState == 5 || stats.gameState == 1) 
+		bool barsHidden = stats.missioncomplete || stats.gameState == 4 ||
+			stats.gameState == 5 || stats.gameState == 1;
+		if (barsHidden) 
 		{
 			pwrBar1.SetActive (false);
 			pwrBar2.SetActive (false);
@@ -60,8 +61,7 @@ public class DeathScript : MonoBehaviour
 		{
 			texturetime += Time.deltaTime;
 		}
-		if (bloodScr != null && !(stats.missioncomplete || stats.gameState == 4 ||
-			stats.gameState == 5 || stats.gameState == 1)) 
+		if (bloodScr != null && !barsHidden) 
 		{
 			// The blood overlay from a hit stays up for 1.5 seconds of accumulated frame time,
 			// then resets.
