@@ -3,7 +3,7 @@ using UnityEngine;
 public class CrashDetector : MonoBehaviour
 {
     private Communicator stats;
-    public bool crashdEtect;
+    public bool crashDetected;
     void Start()
     {
         stats = Communicator.GetInstance();
@@ -19,7 +19,7 @@ public class CrashDetector : MonoBehaviour
     {
         if (other.collider.tag == "Crasher")
         {
-            crashdEtect = true;
+            crashDetected = true;
             stats.crashCount++;
             // Uses ==, so game state 5 is set only on the third crash; later crashes just keep
             // counting.

@@ -33,7 +33,7 @@ public class EnemyHealthBar : MonoBehaviour {
 		initialGreenLength = scale.x;
 		x = 1;
 		// 6.6666665 is about 100/15. Here scaledhealth = original width × 666.67. The first
-		// Nukehealthbar call divides by 5 and then by that factor, giving 20 × width.
+		// UpdateHealthBar call divides by 5 and then by that factor, giving 20 × width.
 		scaledhealth = (initialGreenLength * 6.6666665f) *100;
 	}
 	
@@ -59,9 +59,9 @@ public class EnemyHealthBar : MonoBehaviour {
 		{
 			this.GetComponent<RCC_CarControllerV3>().canControl = false;
 		}
-		Nukehealthbar ();
+		UpdateHealthBar ();
 	}
-	void Nukehealthbar() 
+	void UpdateHealthBar() 
 	{
 		// Uses scaledhealth from the previous frame, so the bar lags one frame. At 100 the width
 		// becomes 100/5/6.667 = 3; at 50 it becomes 1.5.
@@ -74,15 +74,15 @@ public class EnemyHealthBar : MonoBehaviour {
 			greenBar.SetActive(false);
 		}
 	}
-	public void OnCollisionEnter(Collision nukE) {
+	public void OnCollisionEnter(Collision other) {
 
-		if (nukE.transform.tag == "Bullet") 
+		if (other.transform.tag == "Bullet") 
 		{
 			PlayerHit++;
 
 		}
 
-		if (nukE.transform.tag == "PMissile") 
+		if (other.transform.tag == "PMissile") 
 		{	
 			PlayerHit = PlayerHit + 2;
 		}
