@@ -10,7 +10,7 @@ public class Communicator
     public int crashCount;
     public bool isCrashed;
     public bool missioncomplete;
-    public bool gamemanagerRacing;
+    public bool isCarDestroyed;
     public float carVelocity;
     public bool isFrontTriggered;
     public bool isRearTriggered;

@@ -16,7 +16,7 @@ public class DeathScriptRacing : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		stats = Communicator.GetInstance ();
-		stats.gamemanagerRacing = false;
+		stats.isCarDestroyed = false;
 		curHealth = maxHealth;
 		HealthrectImage.GetComponent<RectTransform>().sizeDelta = new Vector2 (curHealth, 20);
 	}
@@ -33,7 +33,7 @@ public class DeathScriptRacing : MonoBehaviour {
 
 		if (curHealth == minHealth) {
 			stats.gameState = 3;
-			stats.gamemanagerRacing = true;
+			stats.isCarDestroyed = true;
 		}
 	}
 

@@ -20,7 +20,7 @@ public class EnemyHealthBar : MonoBehaviour {
 	public GameObject FireExplosion;
 	public AudioClip DestroyVoice;
 	public int PlayerHit;
-	public int x = 0;
+	public int destroyState = 0;
 
 
 	// Use this for initialization
@@ -31,7 +31,7 @@ public class EnemyHealthBar : MonoBehaviour {
 		health = maxHealth;
 		scale = greenBar.transform.localScale;
 		initialGreenLength = scale.x;
-		x = 1;
+		destroyState = 1;
 		// 6.6666665 is about 100/15. Here scaledhealth = original width × 666.67. The first
 		// UpdateHealthBar call divides by 5 and then by that factor, giving 20 × width.
 		scaledhealth = (initialGreenLength * 6.6666665f) *100;
@@ -40,8 +40,8 @@ public class EnemyHealthBar : MonoBehaviour {
 	// Update is called once per frame
 	void Update ()
 	{
-		// These effects fire every frame past 20 hits. The x latch makes sure the destroy sound
-		// plays and totalEnemy goes down only once.
+		// These effects fire every frame past 20 hits. The destroyState latch makes sure the destroy
+		// sound plays and totalEnemy goes down only once.
 		if (stats.totalEnemy > 0 && PlayerHit >= 20)
 		{
 			DestroyExplosion.SetActive (true);
@@ -49,9 +49,9 @@ public class EnemyHealthBar : MonoBehaviour {
 			Destroy (targetMark);
 			guns.SetActive (false);
 
-			if (x == 1) {
+			if (destroyState == 1) {
 				AudioSource.PlayClipAtPoint (DestroyVoice, this.transform.position);
-				x = 2;
+				destroyState = 2;
 				stats.totalEnemy--;
 			}
 		}

@@ -8,7 +8,7 @@ public class FinishLineTriggerAtivation : MonoBehaviour
     public int i;
     public int totalLaps;
     public int currentLaps;
-    public int test;
+    public int gameState;
     // Start is called before the first frame update
     void Start()
     {
@@ -39,7 +39,7 @@ public class FinishLineTriggerAtivation : MonoBehaviour
                 stats.gameState = 3;
             }
 
-            test = stats.gameState;
+            gameState = stats.gameState;
 
             // The trigger stays off until something re-enables it, so no lap counts before then.
             gameObject.SetActive(false);

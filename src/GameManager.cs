@@ -53,9 +53,9 @@ public class GameManager : MonoBehaviour
 	public static int Score;
 	public Text ScoreText;
 	public Text ScoreinGame;
-	public int a;
+	public int baseScore;
 
-	public int xyz = 0;
+	public int endBonusState = 0;
 
 	public GameObject InstructionScreen;
 	public GameObject InstrEXit;
@@ -75,7 +75,7 @@ public class GameManager : MonoBehaviour
 		Score = PlayerPrefs.GetInt ("scores");
 		AudioSource source = GetComponent<AudioSource> ();
 
-		xyz = 1;
+		endBonusState = 1;
 		gameStatus = true;
 
 		stats = Communicator.GetInstance();
@@ -104,8 +104,8 @@ public class GameManager : MonoBehaviour
 		missionFail = false;
 		EnemySpawner.EnemyKilled = 0;
 
-		// a is the saved base score. Each kill adds 20 on top of it in texttopoint.
-		a = PlayerPrefs.GetInt ("Ranks",Score);
+		// baseScore is the saved score. Each kill adds 20 on top of it in UpdateTexts.
+		baseScore = PlayerPrefs.GetInt ("Ranks",Score);
 
 		stats.missioncomplete = false;
 	// The instruction screen freezes time with state 1 until instruct() resets it.
@@ -157,7 +157,7 @@ public class GameManager : MonoBehaviour
 
 
 		
-		texttopoint();
+		UpdateTexts();
 		MissionComplished();
         CalculateAndPrintTime();
     }
@@ -194,12 +194,13 @@ public class GameManager : MonoBehaviour
             
 			chawal.SetActive (false);
 			Time.timeScale = 0;
-			// xyz makes sure the end bonus is added only once: 400 for a win, 200 for a failure.
-			if (xyz == 1) {
+			// endBonusState makes sure the end bonus is added only once: 400 for a win, 200 for a
+			// failure.
+			if (endBonusState == 1) {
 				Score = Score + (400);
 				PlayerPrefs.SetInt ("Ranks", Score);
 				PlayerPrefs.Save ();
-				xyz = 2;
+				endBonusState = 2;
 			}
 
 
@@ -236,11 +237,11 @@ public class GameManager : MonoBehaviour
 
 			chawal.SetActive (false);
 
-			if (xyz == 1) {
+			if (endBonusState == 1) {
 				Score = Score + (200);
 				PlayerPrefs.SetInt ("Ranks", Score);
 				PlayerPrefs.Save ();
-				xyz = 2;
+				endBonusState = 2;
 			}
 			missionStars0.gameObject.SetActive(true);
 			
@@ -267,11 +268,11 @@ public class GameManager : MonoBehaviour
 			HealthBar5.SetActive (false);
 			HealthBar6.SetActive (false);
 
-			if (xyz == 1) {
+			if (endBonusState == 1) {
 				Score = Score + (200);
 				PlayerPrefs.SetInt ("Ranks", Score);
 				PlayerPrefs.Save ();
-				xyz = 2;
+				endBonusState = 2;
 			}
 			MissionFailedText.SetActive (true);
 			missionStars0.gameObject.SetActive(true);
@@ -428,11 +429,11 @@ public class GameManager : MonoBehaviour
 			admobObject = GameObject.FindGameObjectWithTag ("adsObject");
 		}
 	}
-	private void texttopoint()
+	private void UpdateTexts()
 	{
 		// Recomputed every frame, so end bonuses added to Score are overwritten on screen. Only
 		// the saved "Ranks" value keeps them.
-		Score = a +( EnemySpawner.EnemyKilled * 20);
+		Score = baseScore +( EnemySpawner.EnemyKilled * 20);
 		killedEnemy_stats.text = EnemySpawner.EnemyKilled.ToString ();
 		totalEnemyKiledInGame.text = EnemySpawner.EnemyKilled.ToString ();
 		totalEnemy.text = (requiredEnemy).ToString ();

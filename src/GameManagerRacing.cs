@@ -89,7 +89,7 @@ public class GameManagerRacing : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		texttopoint();
+		UpdateTexts();
 
 		// The ads object is searched for each frame until found, then interstitials are cached
 		// once.
@@ -284,7 +284,7 @@ public class GameManagerRacing : MonoBehaviour
 		}
 	}
 
-	void texttopoint()
+	void UpdateTexts()
 	{
 		NumberOfCarText.text = numberOFCars.ToString();
 		PointsText.text = GameManager.Score.ToString();
