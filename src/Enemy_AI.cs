@@ -25,9 +25,8 @@ public class Enemy_AI : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		Agent = this.GetComponent<NavMeshAgent>();
-		GameObject go = GameObject.FindGameObjectWithTag ("Player");  
 		anim = this.GetComponent<Animator>();
-		target = go.transform;
+		target = GameObject.FindGameObjectWithTag ("Player").transform;
 	}
 	
 	// Update is called once per frame

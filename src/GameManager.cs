@@ -73,7 +73,6 @@ public class GameManager : MonoBehaviour
 		// Score is loaded from "scores", but rank progress is read from "Ranks" below, with the
 		// loaded Score as its default.
 		Score = PlayerPrefs.GetInt ("scores");
-		AudioSource source = GetComponent<AudioSource> ();
 
 		endBonusState = 1;
 		gameStatus = true;

@@ -68,7 +68,6 @@ public class GameManager_CarParking : MonoBehaviour
         cars[PlayerPrefs.GetInt("SelectedCar", 0)].GetComponent<RCC_CarControllerV3>().canControl = true;
 
         GameManager.Score = PlayerPrefs.GetInt("Ranks");
-        AudioSource controller = GetComponent<AudioSource>();
 
         gameStatus = true;
 
